@@ -319,7 +319,7 @@ public class TankController : Photon.MonoBehaviour
             // The critical factor is kept only at level 1 or higher. Otherwise it is forced to 0
             // below, even if the skill entry exists.
             CriticalImplemented = (int)tsk.Level > 0;
-            damageOnArmorFactor = factor;
+            criticalDamageFactor = factor;
             cannon.CriticalFactor = factor;
         }
 
@@ -898,14 +898,13 @@ public class TankController : Photon.MonoBehaviour
             return;
         }
 
-        // damageOnArmorFactor scales incoming damage and is lowered by the armor skill. The
-        // critical-damage skill also overwrites it, so its final value depends on LoadSkills
-        // order.
+        // damageOnArmorFactor scales incoming damage and is lowered by the armor skill.
         float damage = power * damageOnArmorFactor;
 
         // lifes can drop below zero, and further hits after death still subtract until a respawn
         // resets it to livesMax.
         lifes -= damage;
+        UpdateNetworkHealth();
 
         if (_hUDRoot != null)
         {
@@ -950,6 +949,7 @@ public class TankController : Photon.MonoBehaviour
     /// IsDead is checked first so several lethal hits before respawn count one death and one frag
     /// only.
     /// </summary>
+    [PunRPC]
     void OnDeath(int playerId, int killerId)
     {
         if (IsDead)
@@ -964,7 +964,7 @@ public class TankController : Photon.MonoBehaviour
         if (NetworkView.isMine)
         {
 
-            NetworkView.RPC("OnDeath", PhotonTargets.Others, playerId);
+            NetworkView.RPC("OnDeath", PhotonTargets.Others, playerId, killerId);
 
             // RespawnCall starts two one-second timers, one for the revive RPC and one for the
             // local move and refill. Their relative order within that second is not fixed.
@@ -1114,11 +1114,9 @@ public class TankController : Photon.MonoBehaviour
         if (player != null && player.isLocal)
         {
             Debug.Log("AddSelfFrag");
-            // _gameplay is read directly rather than through the lazy Gameplay property, so this
-            // is skipped if no Update has touched the property on this client yet.
-            if (_gameplay != null)
+            if (Gameplay != null)
             {
-                _gameplay.AddFrags(1);
+                Gameplay.AddFrags(1);
             }
 
             if (PlayerInfo.instance != null)
