@@ -60,6 +60,7 @@ namespace UnityEngine
             objects.Clear();
             routines.Clear();
             asyncLoad = null;
+            fixedTime = 0;
             building = true;
             builders[scene]();
             building = false;
