@@ -35,10 +35,7 @@ namespace UnityEngine
 
         public static void Register(string scene, Action build)
         {
-            if (!builders.ContainsKey(scene))
-            {
-                buildOrder.Add(scene);
-            }
+            buildOrder.Add(scene);
             builders[scene] = build;
         }
 
