@@ -82,9 +82,14 @@ public class BattleTests
     }
 
     [Fact]
-    public void NoDrivingWhileBlockedOrDead()
+    public void NoDrivingBeforeTheGameStartsWhileBlockedOrDead()
     {
         TankController tank = Start();
+        Play.Get<Gameplay>("Gameplay").gameState = Gameplay.GameState.None;
+        Play.Run("stick left 0 1", "wait 0.5");
+        Assert.Equal(Vector3.zero, tank.transform.position);
+
+        Play.Get<Gameplay>("Gameplay").gameState = Gameplay.GameState.Playing;
         tank.BlockedControl = true;
         Play.Run("stick left 0 1", "wait 0.5");
         Assert.Equal(Vector3.zero, tank.transform.position);
