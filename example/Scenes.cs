@@ -141,6 +141,7 @@ public static class Scenes
 
         GameObject target = Make("Target");
         target.tag = "Enemy";
+        target.layer = LayerMask.NameToLayer("Enemy");
         target.transform.position = new Vector3(0, 0, 30);
         target.AddComponent<Collider>().radius = 2;
 
@@ -155,8 +156,8 @@ public static class Scenes
         PhotonNetwork.player = new PhotonPlayer(1, "Player");
         PhotonNetwork.otherPlayers.Clear();
         PhotonNetwork.otherPlayers.Add(rival);
-        Tank("RivalTank", rival, 2001).transform.position = new Vector3(0, 0, 10);
         Tank("PlayerTank", PhotonNetwork.player, 1001);
+        Tank("RivalTank", rival, 2001).transform.position = new Vector3(0, 0, 10);
     }
 
     static void Stick(Rect rect, string name)

@@ -664,10 +664,8 @@ public class TankController : Photon.MonoBehaviour
 
         RaycastHit hit;
 
-        // The int cast passes the layer mask as the maxDistance argument of this overload, so the
-        // ray length is the mask's numeric value, and it is cast against the default layers.
         bool _abort = !(Physics.Raycast(cannon.transform.position, cannon.transform.transform.TransformDirection(Vector3.forward),
-            out hit, (int)AutoAimLayerMask));
+            out hit, Mathf.Infinity, AutoAimLayerMask));
 
         if (_abort)
         {
@@ -839,7 +837,10 @@ public class TankController : Photon.MonoBehaviour
     // Добавляет в таблицу игрока в мультиплеере информацию о здороваье игрока
     void UpdatehHealthbar()
     {
-        _healthBar.SetMainTank(this);
+        if (_multiplayer == null || NetworkView.isMine)
+        {
+            _healthBar.SetMainTank(this);
+        }
         UpdateNetworkHealth();
     }
 
@@ -1130,7 +1131,7 @@ public class TankController : Photon.MonoBehaviour
     private void MarkForFrag()
     {
         Debug.LogError("Send frag");
-        _gameplay.AddFrags(1);
+        Gameplay.AddFrags(1);
     }
 
     void RespawnCall()
@@ -1161,9 +1162,8 @@ public class TankController : Photon.MonoBehaviour
     {
         yield return new WaitForSeconds(1);
         RespawnLocaly();
-        // Health is refilled locally only. The network copy is updated the next time
-        // UpdateNetworkHealth runs.
         lifes = livesMax;
+        UpdateNetworkHealth();
 
         if (lifeBar != null)
         {

@@ -125,6 +125,12 @@ public class BattleTests
         Play.Run("stick right -1 0", "wait 0.5");
         Assert.Equal(-1, Facing(tank.cannon).x, 2);
 
+        // An enemy beyond the mask's numeric value (256) is still in reach.
+        Start("control_type=2");
+        GameObject.Find("Target").transform.position = new Vector3(0, 0, 300);
+        Play.Run("wait 0.3");
+        Assert.Contains("PlayerTank fires", Play.Printed);
+
         Start();
         Assert.Null(GameObject.Find("JoystickRight"));
     }

@@ -42,8 +42,8 @@ public class MatchTests
     public void LethalHitsCountOnceAndTheTankRevives()
     {
         Join();
-        Play.Run("call PlayerTank YouHited 1001 2001");
-        Assert.Equal(2f, Property(PhotonNetwork.player, "Player.Health"));
+        Play.Run("call PlayerTank YouHited 1001 2001", "wait 0.1");
+        Assert.Equal((2f, "2 / <color=green>3</color>"), (Property(PhotonNetwork.player, "Player.Health"), Play.Get<Text>("PlayerHealth").text));
         Play.Run("call PlayerTank YouHited 1001 2001", "call PlayerTank YouHited 1001 2001", "call PlayerTank YouHited 1001 2001");
         Assert.Contains("RPC OnDeath(1, 2) sent to the others", Play.Printed);
         Assert.Equal((1, 1, true), (Property(PhotonNetwork.player, "Player.DeathCount"), Property(PhotonNetwork.otherPlayers[0], "Player.FragCount"), Property(PhotonNetwork.player, "Player.State")));
@@ -51,7 +51,7 @@ public class MatchTests
         Assert.False(Own.body.GetComponent<Renderer>().enabled);
 
         Play.Run("wait 1.1");
-        Assert.Equal(3, Own.lifes);
+        Assert.Equal((3, 3f), (Own.lifes, Property(PhotonNetwork.player, "Player.Health")));
         Assert.Equal(20, System.Math.Abs(Own.transform.position.x));
         Assert.False(Own.body.GetComponent<Renderer>().enabled);
         Play.Run("wait 1");

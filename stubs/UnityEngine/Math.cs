@@ -226,6 +226,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Infinity = float.PositiveInfinity;
+
         public static int Clamp(int value, int min, int max)
         {
             return Math.Min(Math.Max(value, min), max);

@@ -176,9 +176,9 @@ namespace UnityEngine
 
     public static class Physics
     {
-        // The nearest enabled collider, a sphere, that the ray enters within maxDistance. A ray that
-        // starts inside a sphere doesn't hit it.
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        // The nearest enabled collider, a sphere on a layer in layerMask, that the ray enters within
+        // maxDistance. A ray that starts inside a sphere doesn't hit it.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
             float nearest = maxDistance;
@@ -189,7 +189,7 @@ namespace UnityEngine
                 float along = Vector3.Dot(offset, direction);
                 float outside = Vector3.Dot(offset, offset) - c.radius * c.radius;
                 float distance = along * -1 - (float)Math.Sqrt(Math.Max(along * along - outside, 0));
-                if (c.enabled && outside > 0 && along * along >= outside && distance >= 0 && distance <= nearest)
+                if (c.enabled && (layerMask & 1 << c.gameObject.layer) != 0 && outside > 0 && along * along >= outside && distance >= 0 && distance <= nearest)
                 {
                     nearest = distance;
                     hitInfo.collider = c;
