@@ -32,13 +32,13 @@ public class BonusTab : MonoBehaviour {
     /// </summary>
     public void ShowAds( bool skills = true)
     {
-        AdsBehaviour scene = GameObject.FindObjectOfType<AdsBehaviour>();
+        AdsBehaviour ads = GameObject.FindObjectOfType<AdsBehaviour>();
         // With no AdsBehaviour in the scene, nothing is granted and only an error is logged.
-        if(scene !=null)
+        if(ads !=null)
         {
-            if(scene.AnyCampingIsReady())
+            if(ads.AnyCampingIsReady())
             {
-                scene.ShowAds(true, true);
+                ads.ShowAds(true, true);
                 
                 if(skills)
                 {

@@ -174,16 +174,16 @@ public class MenuButtonEvents : MonoBehaviour {
 
     private IEnumerator LoadingLevel(string level)
     {
-        AsyncOperation Mcount = Application.LoadLevelAsync(level);
+        AsyncOperation loadOperation = Application.LoadLevelAsync(level);
         // Holds the loaded scene back so it cannot activate before the 2-second wait ends.
-        Mcount.allowSceneActivation = false;
+        loadOperation.allowSceneActivation = false;
 
 
         yield return new WaitForSeconds(2F);
 
-        while (!Mcount.isDone) 
+        while (!loadOperation.isDone) 
         {
-            float loadProgress = Mcount.progress;
+            float loadProgress = loadOperation.progress;
 
             // With activation held, progress stops at 0.9 and isDone stays false, so this break is
             // the only exit.
@@ -193,19 +193,19 @@ public class MenuButtonEvents : MonoBehaviour {
             yield return null;
         }
 
-        Mcount.allowSceneActivation = true;
+        loadOperation.allowSceneActivation = true;
     }
 
     private IEnumerator LoadingLevel(int level)
     {
         // Unlike the string overload, the wait here comes before the load starts.
         yield return new WaitForSeconds(2F);
-        AsyncOperation Mcount = Application.LoadLevelAsync(level);
-        Mcount.allowSceneActivation = false;
+        AsyncOperation loadOperation = Application.LoadLevelAsync(level);
+        loadOperation.allowSceneActivation = false;
 
-        while (!Mcount.isDone) 
+        while (!loadOperation.isDone) 
         {
-            float loadProgress = Mcount.progress;
+            float loadProgress = loadOperation.progress;
 
             if (loadProgress >= 0.9F)
                 break;
@@ -213,7 +213,7 @@ public class MenuButtonEvents : MonoBehaviour {
             yield return null;
         }
 
-        Mcount.allowSceneActivation = true;
+        loadOperation.allowSceneActivation = true;
 
 
     }

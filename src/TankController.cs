@@ -692,20 +692,20 @@ public class TankController : Photon.MonoBehaviour
         }
     }
 
-    public void OnHitPlayer(TankController hitedPlayer)
+    public void OnHitPlayer(TankController hitPlayer)
     {
         if (_multiplayer != null)
         {
-            if (hitedPlayer == null)
+            if (hitPlayer == null)
             {
                 throw new System.Exception("hited player is null");
             }
 
-            Debug.Log(hitedPlayer.transform.root.gameObject.name);
+            Debug.Log(hitPlayer.transform.root.gameObject.name);
 
             // Sent to all clients, but YouHited filters down to the hit tank's owner, who alone
             // applies the damage.
-            hitedPlayer.NetworkView.RPC("YouHited", PhotonTargets.All, hitedPlayer.NetworkView.viewID, NetworkView.viewID);
+            hitPlayer.NetworkView.RPC("YouHited", PhotonTargets.All, hitPlayer.NetworkView.viewID, NetworkView.viewID);
         }
     }
 
@@ -765,10 +765,10 @@ public class TankController : Photon.MonoBehaviour
 
     Vector3 getBodyDirection()
     {
-        float mouseX = Input.GetAxis("Horizontal");
-        float mouseZ = Input.GetAxis("Vertical");
+        float horizontal = Input.GetAxis("Horizontal");
+        float vertical = Input.GetAxis("Vertical");
 
-        return new Vector3(mouseX, 0, mouseZ).normalized;
+        return new Vector3(horizontal, 0, vertical).normalized;
     }
 
     Vector3 getCannonDirection(Vector3 target)
@@ -890,7 +890,7 @@ public class TankController : Photon.MonoBehaviour
     }
 
     // Добавляет урон танку
-    public void AddDamage(float power, bool critical, int viewID = -1, int killedViewId = -1)
+    public void AddDamage(float power, bool critical, int viewID = -1, int killerViewId = -1)
     {
         // Only the owner applies damage, because other clients would otherwise lower their own
         // local copy's lifes independently.
@@ -922,12 +922,12 @@ public class TankController : Photon.MonoBehaviour
             {
                 // In a match both view ids must resolve. The defaults of -1 from a local-only call
                 // find nothing, so that path logs an error but still explodes the tank.
-                PhotonView killed = PhotonView.Find(killedViewId);
+                PhotonView killer = PhotonView.Find(killerViewId);
                 PhotonView player = PhotonView.Find(viewID);
 
-                if (player != null && killed != null)
+                if (player != null && killer != null)
                 {
-                    OnDeath(player.owner.ID, killed.owner.ID);
+                    OnDeath(player.owner.ID, killer.owner.ID);
                 }
                 else
                 {
