@@ -25,7 +25,7 @@ public class MoneyLabel : MonoBehaviour {
     }
 
     [ContextMenu("Clear Money")]
-    public void CLearMoney()
+    public void ClearMoney()
     {
         Money.MoneyValue = 0;
     }

@@ -10,7 +10,7 @@ public class Spawn : MonoBehaviour
     /// <summary>
     /// One of the spawn points at random; null when there is none.
     /// </summary>
-    public Transform GetRandoMSpawn()
+    public Transform GetRandomSpawn()
     {
         if (spawnPoints == null || spawnPoints.Length == 0)
         {

@@ -181,8 +181,8 @@ public class TankController : Photon.MonoBehaviour
         {
             // Counters are created before the first spawn so ScoreTo later finds existing int
             // values.
-            ClearMUltiplayerStatistics();
-            RespawnLocaly();
+            ClearMultiplayerStatistics();
+            RespawnLocally();
         }
 
         lifeBar = FindObjectOfType<LifeBar>();
@@ -214,7 +214,7 @@ public class TankController : Photon.MonoBehaviour
         }
 
 
-        UpdatehHealthbar();
+        UpdateHealthbar();
 
 
         if (MultiplayerHealthBar != null)
@@ -835,7 +835,7 @@ public class TankController : Photon.MonoBehaviour
     }
 
     // Добавляет в таблицу игрока в мультиплеере информацию о здороваье игрока
-    void UpdatehHealthbar()
+    void UpdateHealthbar()
     {
         if (_multiplayer == null || NetworkView.isMine)
         {
@@ -1062,7 +1062,7 @@ public class TankController : Photon.MonoBehaviour
             }
             else
             {
-                // The stored value must be a boxed int. ClearMUltiplayerStatistics and the Add
+                // The stored value must be a boxed int. ClearMultiplayerStatistics and the Add
                 // branch both store ints, so the cast holds as long as nothing else writes these
                 // keys as another type.
                 int value = (int)playerHash[scoreName];
@@ -1080,7 +1080,7 @@ public class TankController : Photon.MonoBehaviour
     /// Only sets missing counters to 0. It changes the local hashtable in place without calling
     /// SetCustomProperties, so other clients don't see the zeros until a later property update.
     /// </summary>
-    void ClearMUltiplayerStatistics() // only for local player
+    void ClearMultiplayerStatistics() // only for local player
     {
         Hashtable localHash = PhotonNetwork.player.customProperties;
         if (!localHash.ContainsKey("Player.FragCount"))
@@ -1137,7 +1137,7 @@ public class TankController : Photon.MonoBehaviour
     void RespawnCall()
     {
         RespawnProcess();
-        StartCoroutine(RepsawnLocalyCorutine());
+        StartCoroutine(RespawnLocallyCoroutine());
     }
 
     // Восстанавливает здоровье танка до изначального значения
@@ -1158,10 +1158,10 @@ public class TankController : Photon.MonoBehaviour
         }
     }
 
-    IEnumerator RepsawnLocalyCorutine()
+    IEnumerator RespawnLocallyCoroutine()
     {
         yield return new WaitForSeconds(1);
-        RespawnLocaly();
+        RespawnLocally();
         lifes = livesMax;
         UpdateNetworkHealth();
 
@@ -1173,18 +1173,18 @@ public class TankController : Photon.MonoBehaviour
 
     void RespawnProcess()
     {
-        StartCoroutine(RespawnCorutine());
+        StartCoroutine(RespawnCoroutine());
     }
 
-    IEnumerator RespawnCorutine()
+    IEnumerator RespawnCoroutine()
     {
         yield return new WaitForSeconds(1);
         Respawn();
     }
 
-    void RespawnLocaly()
+    void RespawnLocally()
     {
-        Transform spawn = _spawn.GetRandoMSpawn();
+        Transform spawn = _spawn.GetRandomSpawn();
 
         if (spawn != null)
         {
@@ -1311,7 +1311,7 @@ public class TankController : Photon.MonoBehaviour
         Destroy(explosion, 2);
     }
 
-    public bool IsAlove()
+    public bool IsAlive()
     {
         return isAlive;
     }

@@ -181,7 +181,7 @@ public class MenuTests
         Play.Run("call Money SpendItem -80");
         Assert.Equal("0$", Text("MoneyLabel"));
         Money.MoneyValue = 7;
-        Play.Run("call MoneyLabel CLearMoney");
+        Play.Run("call MoneyLabel ClearMoney");
         Assert.Equal(0, (int)Money.MoneyValue);
     }
 }
