@@ -61,6 +61,6 @@ public class Money
         MoneyValue = newValue;
 
 
-         MoneyValue = Mathf.Clamp((int)newValue, 0, int.MaxValue);
+         MoneyValue = Mathf.Clamp(newValue, 0, int.MaxValue);
     }
 }

@@ -237,7 +237,7 @@ public class TankController : Photon.MonoBehaviour
             SkillGainFirepower tsk = (SkillGainFirepower)sk;
             // Skills are added on top of each field's current value, so calling LoadSkills twice
             // would apply them twice.
-            float factor = cannon.FirepowerAddive + tsk.GetProcentByLevel((int)tsk.Level);
+            float factor = cannon.FirepowerAddive + tsk.GetProcentByLevel(tsk.Level);
             cannon.FirepowerAddive = factor;
         }
 
@@ -246,7 +246,7 @@ public class TankController : Photon.MonoBehaviour
         {
             SkillSpeed tsk = (SkillSpeed)sk;
             // Speed grows by a share of the current value. For example, 200 with 0.1 gives 220.
-            float factor = tankMoveSpeed * tsk.GetProcentByLevel((int)tsk.Level);
+            float factor = tankMoveSpeed * tsk.GetProcentByLevel(tsk.Level);
             tankMoveSpeed += factor;
         }
 
@@ -255,7 +255,7 @@ public class TankController : Photon.MonoBehaviour
         {
             SkillReloadSpeed tsk = (SkillReloadSpeed)sk;
             // Reload is reduced, so a higher level gives a lower ReloadAddive.
-            float factor = cannon.ReloadAddive - tsk.GetProcentByLevel((int)tsk.Level);
+            float factor = cannon.ReloadAddive - tsk.GetProcentByLevel(tsk.Level);
             cannon.ReloadAddive = factor;
         }
 
@@ -263,7 +263,7 @@ public class TankController : Photon.MonoBehaviour
         if (sk != null)
         {
             SkillBlastFirepower tsk = (SkillBlastFirepower)sk;
-            float factor = cannon.BlastRangeFactor + tsk.GetProcentByLevel((int)tsk.Level);
+            float factor = cannon.BlastRangeFactor + tsk.GetProcentByLevel(tsk.Level);
 
             cannon.BlastRangeFactor = factor;
         }
@@ -272,7 +272,7 @@ public class TankController : Photon.MonoBehaviour
         if (sk != null)
         {
             SkillArmor tsk = (SkillArmor)sk;
-            float factor = damageOnArmorFactor - tsk.GetProcentByLevel((int)tsk.Level);
+            float factor = damageOnArmorFactor - tsk.GetProcentByLevel(tsk.Level);
             damageOnArmorFactor = factor;
         }
 
@@ -280,7 +280,7 @@ public class TankController : Photon.MonoBehaviour
         if (sk != null)
         {
             SkillVampire tsk = (SkillVampire)sk;
-            float factor = vampireFactor + tsk.GetProcentByLevel((int)tsk.Level);
+            float factor = vampireFactor + tsk.GetProcentByLevel(tsk.Level);
             vampireFactor = factor;
         }
 
@@ -288,7 +288,7 @@ public class TankController : Photon.MonoBehaviour
         if (sk != null)
         {
             SkillActiveProtection tsk = (SkillActiveProtection)sk;
-            int ammo = tsk.GetAmmoCountByLevel((int)tsk.Level);
+            int ammo = tsk.GetAmmoCountByLevel(tsk.Level);
 
             ActivePRO pro = GetComponent<ActivePRO>();
             if (pro != null)
@@ -301,7 +301,7 @@ public class TankController : Photon.MonoBehaviour
         if (sk != null)
         {
             SkillActiveRepair tsk = (SkillActiveRepair)sk;
-            float value = tsk.GetProcentByLevel((int)tsk.Level);
+            float value = tsk.GetProcentByLevel(tsk.Level);
             ActiveRepair ah = GetComponent<ActiveRepair>();
             if (ah != null)
             {
@@ -315,10 +315,10 @@ public class TankController : Photon.MonoBehaviour
         if (sk != null)
         {
             SkillCriticalDamage tsk = (SkillCriticalDamage)sk;
-            float factor = criticalDamageFactor + tsk.GetProcentByLevel((int)tsk.Level);
+            float factor = criticalDamageFactor + tsk.GetProcentByLevel(tsk.Level);
             // The critical factor is kept only at level 1 or higher. Otherwise it is forced to 0
             // below, even if the skill entry exists.
-            CriticalImplemented = (int)tsk.Level > 0;
+            CriticalImplemented = tsk.Level > 0;
             criticalDamageFactor = factor;
             cannon.CriticalFactor = factor;
         }
@@ -418,19 +418,19 @@ public class TankController : Photon.MonoBehaviour
                     }
                 case ShopItemUpgrade.UpgradeBehaviour.REPLACEFIRECOUNT:
                     {
-                        ReplaceAutoWeaponFireCount(transform, (int)item.IntToReplace);
+                        ReplaceAutoWeaponFireCount(transform, item.IntToReplace);
                         break;
                     }
 
                 case ShopItemUpgrade.UpgradeBehaviour.CHANGEMINEWEAPONFIRECOUNT:
                     {
-                        cannon.fireCount = (int)item.IntToReplace;
+                        cannon.fireCount = item.IntToReplace;
                         break;
                     }
 
                 case ShopItemUpgrade.UpgradeBehaviour.UNHIDEOBJECTBYNAME:
                     {
-                        UnhideObjectByName(transform, (string)item.StringToReplace);
+                        UnhideObjectByName(transform, item.StringToReplace);
                         break;
                     }
 
@@ -584,7 +584,7 @@ public class TankController : Photon.MonoBehaviour
             // No input is read before the game starts, after death or while control is locked. The
             // tank keeps its last bodyDirection, and FixedUpdate still applies it unless
             // BlockedControl is set.
-            if (this.Gameplay.getGameState() == Gameplay.GameState.None || !isAlive || BlockedControl)
+            if (Gameplay.getGameState() == Gameplay.GameState.None || !isAlive || BlockedControl)
             {
                 return;
             }
@@ -664,7 +664,7 @@ public class TankController : Photon.MonoBehaviour
 
         RaycastHit hit;
 
-        bool _abort = !(Physics.Raycast(cannon.transform.position, cannon.transform.transform.TransformDirection(Vector3.forward),
+        bool _abort = !(Physics.Raycast(cannon.transform.position, cannon.transform.TransformDirection(Vector3.forward),
             out hit, Mathf.Infinity, AutoAimLayerMask));
 
         if (_abort)
@@ -1246,7 +1246,7 @@ public class TankController : Photon.MonoBehaviour
         if (RespawnSfx != null)
         {
             // Parented to the tank so the effect follows it. Nothing here destroys it.
-            GameObject g = Instantiate(RespawnSfx.gameObject, transform.position, transform.rotation) as GameObject;
+            GameObject g = Instantiate(RespawnSfx, transform.position, transform.rotation) as GameObject;
             g.transform.SetParent(transform);
         }
 
