@@ -54,10 +54,6 @@ public class PlayerHealthbar : MonoBehaviour
 
         Healthbar.value = _visualValue;
          
-        string str = string.Empty;
-
-        str = (lowHealth == true ? "<color=red>" : string.Empty) + (int)_mainTankController.lifes + (lowHealth == true ? "</color>" : string.Empty) + " / " + "<color=green>" + (int)_mainTankController.livesMax + "</color>";
-
-        PlayerHealth.text = str;
+        PlayerHealth.text = (lowHealth == true ? "<color=red>" : string.Empty) + (int)_mainTankController.lifes + (lowHealth == true ? "</color>" : string.Empty) + " / " + "<color=green>" + (int)_mainTankController.livesMax + "</color>";
     }
 }
